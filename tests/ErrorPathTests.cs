@@ -51,8 +51,7 @@ namespace KFdHorcuBD.Tests
         [Fact]
         public void ProgramLogin_reports_a_non_array_input_as_COMException()
         {
-            var server = new AppServerComWrapper();
-            server.Set_Appserver("localhost", Port);
+            var server = Wrapper();
             object dataOut;
             string error;
             Assert.Throws<COMException>(() => server.ProgramLogin("ana", out dataOut, out error));

@@ -9,8 +9,7 @@ namespace KFdHorcuBD.Tests
         [Fact]
         public void Login_is_accepted_refused_or_reports_a_lost_connection()
         {
-            var server = new AppServerComWrapper();
-            server.Set_Appserver("localhost", Port);
+            var server = Wrapper();
             object dataOut;
             string error;
             Assert.Equal(0, server.ProgramLogin(new object[] { "ana" }, out dataOut, out error));

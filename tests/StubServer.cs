@@ -30,10 +30,17 @@ namespace KFdHorcuBD.Tests
             host = AppServerStub.Open(int.Parse(Port));
         }
 
-        protected AppServerComWrapper Connect(object user)
+        /// <summary>Creates the class and points it at this server, as a COM client does.</summary>
+        protected AppServerComWrapper Wrapper()
         {
             var server = new AppServerComWrapper();
             server.Set_Appserver("localhost", Port);
+            return server;
+        }
+
+        protected AppServerComWrapper Connect(string user)
+        {
+            var server = Wrapper();
             object dataOut;
             string error;
             server.ProgramLogin(new object[] { user }, out dataOut, out error);
