@@ -44,15 +44,16 @@ namespace KFdHorcuBD
 
         /// <summary>
         /// This rebuilds the channel and repeats the last login. It must run in that order because
-        /// the login goes over the new channel. A return value of 1 from ProgramLogin is treated as
-        /// failure and reported with the stored error text.
+        /// the login goes over the new channel. A return value of 1 from ProgramLogin, or a lost
+        /// connection (0 with 0 as the output data), is treated as failure and reported with the
+        /// stored error text.
         /// </summary>
         void InicializaServer()
         {
             this.Set_Appserver(this.g_valueA, this.g_valueB);
             // ProgramLogin stores g_data_in again here, so the saved login input stays the same
             // across reconnects.
-            if (ProgramLogin(this.g_data_in, out this.g_data_out, out this.g_Txterror) == 1)
+            if (ProgramLogin(this.g_data_in, out this.g_data_out, out this.g_Txterror) == 1 || this.g_data_out is int)
             {
                 throw new System.Runtime.InteropServices.COMException(this.g_Txterror);
             }
