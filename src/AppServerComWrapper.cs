@@ -320,10 +320,14 @@ namespace KFdHorcuBD
         #region IAppServerFacade
         /// <summary>
         /// This must be called before any other member. It stores the settings for reconnects and
-        /// replaces the current channel without closing the previous one.
+        /// replaces the current channel, aborting the previous one.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {            
+            if (this.com != null)
+            {
+                ((System.ServiceModel.IClientChannel)this.com).Abort();
+            }
             this.g_valueA = valueA;
             this.g_valueB = valueB;
             ServiceWrapper<IAppServerService> wrapper = new ServiceWrapper<IAppServerService>(valueA, valueB);
