@@ -197,8 +197,7 @@ namespace KFdHorcuBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                var Result = com.AS_DataRequest(ProviderName, p);
-                return Result;
+                return com.AS_DataRequest(ProviderName, p);
             }
             catch (System.TimeoutException Timeout)
             {
@@ -223,8 +222,7 @@ namespace KFdHorcuBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                var Result = com.AS_GetProviderNames();
-                return Result;
+                return com.AS_GetProviderNames();
             }
             catch (System.TimeoutException Timeout)
             {
@@ -249,8 +247,7 @@ namespace KFdHorcuBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                var Result = com.AS_GetParams(ProviderName, ref OwnerData);
-                return Result;
+                return com.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (System.TimeoutException Timeout) {
                 throw new System.Runtime.InteropServices.COMException(Timeout.GetType().FullName + Message);
@@ -274,8 +271,7 @@ namespace KFdHorcuBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                var Result = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
-                return Result;
+                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (System.TimeoutException Timeout)
             {
@@ -349,9 +345,8 @@ namespace KFdHorcuBD
                 this.g_data_in = p_data_in;
                 // A non-array input throws InvalidCastException, which is reported as a
                 // COMException carrying only the message.
-                object[] p_data_in2 = (object[])p_data_in;
                 object[] p_data_out2;
-                int retValue = com.ProgramLogin(p_data_in2, out p_data_out2, out p_txtError);
+                int retValue = com.ProgramLogin((object[])p_data_in, out p_data_out2, out p_txtError);
                 p_data_out = p_data_out2;
                 return retValue;
             }
@@ -361,13 +356,13 @@ namespace KFdHorcuBD
             }
             catch (System.ServiceModel.CommunicationException CommException)
             {
-                p_data_out = (Object)0;
+                p_data_out = 0;
                 p_txtError = CommException.Message;
                 return 0;
             }
             catch (System.TimeoutException Timeout)
             {
-                p_data_out = (Object)0;
+                p_data_out = 0;
                 p_txtError = Timeout.Message;
                 return 0;
             }
@@ -466,9 +461,8 @@ namespace KFdHorcuBD
         {
             try
             {
-                object[] pArrPrograma2 = (object[])pArrPrograma;
                 object[] pDataOUT2;
-                com.BuscarPathProgramaArreglo(pArrPrograma2, pStParams, pStTipUsua, pStCodUsua, out pDataOUT2);
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out pDataOUT2);
                 pDataOUT = pDataOUT2;
             }
             catch (System.ServiceModel.FaultException FNException)
@@ -492,9 +486,7 @@ namespace KFdHorcuBD
         {
             try
             {
-                object[] pDataIN2 = (object[])pDataIN;
-                int retValue = com.GenerarRMT(pDataIN2);
-                return retValue;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (System.ServiceModel.FaultException FNException)
             {
@@ -517,8 +509,7 @@ namespace KFdHorcuBD
         {
             try
             {
-                object[] pDataIN2 = (object[])pDataIN;
-                com.AsignaEmpresa(pDataIN2);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (System.ServiceModel.FaultException FNException)
             {
@@ -538,16 +529,14 @@ namespace KFdHorcuBD
             }
         }
         /// <summary>
-        /// Communication errors and timeouts log in again and retry once. The retry casts pDataIN
-        /// again because the variables from the try block are out of scope here.
+        /// Communication errors and timeouts log in again and retry once.
         /// </summary>
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         {
             try
             {
-                var pDataIN2 = (object[])pDataIN;
                 object[] pDataOUT2;
-                var retValue = this.com.EjecutarSQL(pDataIN2, out pDataOUT2, out pStError);
+                var retValue = this.com.EjecutarSQL((object[])pDataIN, out pDataOUT2, out pStError);
                 pDataOUT = pDataOUT2;
                 return retValue;
             }
@@ -557,18 +546,16 @@ namespace KFdHorcuBD
             catch (System.ServiceModel.CommunicationException)
             {
                 this.InicializaServer();
-                var pDataIN2 = (object[])pDataIN;
                 object[] pDataOUT2;
-                var retValue = this.com.EjecutarSQL(pDataIN2, out pDataOUT2, out pStError);
+                var retValue = this.com.EjecutarSQL((object[])pDataIN, out pDataOUT2, out pStError);
                 pDataOUT = pDataOUT2;
                 return retValue;
             }
             catch (System.TimeoutException)
             {
                 this.InicializaServer();
-                var pDataIN2 = (object[])pDataIN;
                 object[] pDataOUT2;
-                var retValue = this.com.EjecutarSQL(pDataIN2, out pDataOUT2, out pStError);
+                var retValue = this.com.EjecutarSQL((object[])pDataIN, out pDataOUT2, out pStError);
                 pDataOUT = pDataOUT2;
                 return retValue;
             }
