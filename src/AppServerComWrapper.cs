@@ -34,8 +34,8 @@ namespace KFdHorcuBD
         object g_data_out;
         string g_Txterror;
         //reconexion:
-        String g_valueA;
-        String g_valueB;
+        String g_host;
+        String g_port;
         /// <summary>
         /// This text is appended to the exception type name in several COMException messages for
         /// timeouts and communication failures, so the client sees the same wording each time.
@@ -50,7 +50,7 @@ namespace KFdHorcuBD
         /// </summary>
         void InicializaServer()
         {
-            this.Set_Appserver(this.g_valueA, this.g_valueB);
+            this.Set_Appserver(this.g_host, this.g_port);
             // ProgramLogin stores g_data_in again here, so the saved login input stays the same
             // across reconnects.
             if (ProgramLogin(this.g_data_in, out this.g_data_out, out this.g_Txterror) == 1 || this.g_data_out is int)
@@ -318,15 +318,15 @@ namespace KFdHorcuBD
         /// This must be called before any other member. It stores the settings for reconnects and
         /// replaces the current channel, aborting the previous one.
         /// </summary>
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string host, string port)
         {            
             if (this.com != null)
             {
                 ((System.ServiceModel.IClientChannel)this.com).Abort();
             }
-            this.g_valueA = valueA;
-            this.g_valueB = valueB;
-            ServiceWrapper<IAppServerService> wrapper = new ServiceWrapper<IAppServerService>(valueA, valueB);
+            this.g_host = host;
+            this.g_port = port;
+            ServiceWrapper<IAppServerService> wrapper = new ServiceWrapper<IAppServerService>(host, port);
             this.com = wrapper.Channel;
         }
 

@@ -15,7 +15,7 @@ namespace KFdHorcuBD
         /// <summary>
         /// This must be called first, because it creates the channel that every other member uses.
         /// </summary>
-        void Set_Appserver(String valueA, String valueB);        
+        void Set_Appserver(String host, String port);        
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         System.DateTime BuscarFechaServidor();
