@@ -326,8 +326,7 @@ namespace KFdHorcuBD
             }
             this.g_host = host;
             this.g_port = port;
-            ServiceWrapper<IAppServerService> wrapper = new ServiceWrapper<IAppServerService>(host, port);
-            this.com = wrapper.Channel;
+            this.com = new ServiceWrapper<IAppServerService>(host, port).Channel;
         }
 
         private void OnChannelFaulted(object sender, EventArgs e) {            
